@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct BasicArrayWrapper<T> {
+    public T[] Arr;
+}

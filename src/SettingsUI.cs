@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class SettingsUI : MonoBehaviour {
+    public delegate void ClosedDel();
+    public event ClosedDel Closed;
+
+    [SerializeField]
+    private SaveDataController saveDataController;
+
+    [SerializeField]
+    private SaveDataFields saveData;
+
+    private SaveDataFields.SaveData.SettingsFields initialSettings;
+
+    /// <summary>
+    /// Snapshots settings on open so closing can tell whether anything changed.
+    /// </summary>
+    public void OpenMenu() {
+        transform.GetChild(0).gameObject.SetActive(true);
+        initialSettings = saveData.Data.Settings;
+    }
+
+    public void CloseMenu() {
+        transform.GetChild(0).gameObject.SetActive(false);
+        if (Closed != null) { Closed(); }
+
+        // Saves only when the settings differ from the snapshot taken in OpenMenu.
+        if(initialSettings != saveData.Data.Settings) {
+            saveDataController.Save();
+        }
+    }
+}
