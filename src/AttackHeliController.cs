@@ -30,15 +30,47 @@ public class AttackHeliController : PausableBehavior
 
     public override void Pause()
     {
+        foreach (AttackHeliBehavior heli in attackHelis)
+        {
+            heli.Pause();
+        }
     }
 
     public override void Unpause()
     {
+        foreach (AttackHeliBehavior heli in attackHelis)
+        {
+            heli.Unpause();
+        }
     }
 
     // Start is called before the first frame update
     void Start()
     {
+        // Get the locations
+        int spawnCount = attackHeliSpawnCollection.childCount;
+        // A destroyed heli takes a new point before it frees its old one, so one point stays free.
+        if (runtimeVehicleCount > spawnCount - 1)
+        {
+            runtimeVehicleCount = spawnCount - 1;
+        }
+
+        spawnLocations = new List<TransformStruct>(spawnCount);
+        foreach (Transform child in attackHeliSpawnCollection)
+        {
+            spawnLocations.Add(new TransformStruct(child));
+        }
+
+        // Spawn markers are only used for their poses and are removed once copied.
+        Destroy(attackHeliSpawnCollection.gameObject);
+
+        randomSpawner = new RandomSpawner(spawnCount);
+        attackHelis = new List<AttackHeliBehavior>(runtimeVehicleCount);
+        heliLocMap = new List<int>(runtimeVehicleCount);
+        for (int i = 0; i < runtimeVehicleCount; i++)
+        {
+            newRandomHeli();
+        }
     }
 
     /// <summary>

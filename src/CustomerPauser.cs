@@ -15,7 +15,7 @@ public class CustomerPauser : PausableBehavior
         // Pause fills rbPauser by ref; Unpause relies on that state, so it must follow a Pause.
         RigidbodyPauser.Pause(ref rbPauser, rb);
         rb.GetComponent<CustomerActorBehavior>().enabled = false;
-        rb.GetComponentInChildren<CustomerActorTriggerBehavior>().enabled = false;
+        rb.GetComponentInChildren<CustomerActorTriggerBehavior>(true).enabled = false;
     }
 
     public override void Unpause()
@@ -23,6 +23,6 @@ public class CustomerPauser : PausableBehavior
         GetComponent<CustomerBehavior>().enabled = true;
         rbPauser.Unpause(rb);
         rb.GetComponent<CustomerActorBehavior>().enabled = true;
-        rb.GetComponentInChildren<CustomerActorTriggerBehavior>().enabled = true;
+        rb.GetComponentInChildren<CustomerActorTriggerBehavior>(true).enabled = true;
     }
 }

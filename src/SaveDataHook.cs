@@ -9,6 +9,9 @@ public class SaveDataHook : MonoBehaviour
     [SerializeField]
     private AudioSliderGroupUI audioSliderGroup;
 
+    [SerializeField]
+    private SettingsUI settingsUI;
+
     private SaveDataController saveDataController;
 
     public SaveDataController SaveDataController => this.saveDataController;
@@ -20,6 +23,7 @@ public class SaveDataHook : MonoBehaviour
 
         SaveDataFields saveDataFields = this.saveDataController.GetComponent<SaveDataFields>();
         this.audioSliderGroup.Init(saveDataFields);
+        this.settingsUI.Init(saveDataController);
     }
 
     /// <summary>

@@ -13,6 +13,14 @@ public class SettingsUI : MonoBehaviour {
     private SaveDataFields.SaveData.SettingsFields initialSettings;
 
     /// <summary>
+    /// Hands over the save data kept across scenes, which a level's settings cannot reference.
+    /// </summary>
+    public void Init(SaveDataController saveDataController) {
+        this.saveDataController = saveDataController;
+        this.saveData = saveDataController.GetComponent<SaveDataFields>();
+    }
+
+    /// <summary>
     /// Snapshots settings on open so closing can tell whether anything changed.
     /// </summary>
     public void OpenMenu() {

@@ -293,6 +293,11 @@ namespace UnityEngine
             Physics.Reset();
         }
 
+        /// <summary>Read-back for the host: the components of a type in the scene, active or not.</summary>
+        public static List<T> FindAll<T>() => All().SelectMany(g => g.components.OfType<T>()).Where(c => !((Object)(object)c).destroyed).ToList();
+        public static T Find<T>() => FindAll<T>().FirstOrDefault();
+        public static T Find<T>(string objectName) => FindAll<T>().FirstOrDefault(c => ((Component)(object)c).gameObject.name == objectName);
+
         internal static IEnumerable<GameObject> All()
         {
             var stack = new Stack<Transform>(roots.Select(r => r.transform).Reverse());

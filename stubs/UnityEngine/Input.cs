@@ -44,7 +44,12 @@ namespace UnityEngine.InputSystem
             else if (wasOn) Raise(canceled, InputActionPhase.Canceled);
         }
 
-        void Raise(Action<CallbackContext> handler, InputActionPhase phase) => handler?.Invoke(new CallbackContext { action = this, phase = phase });
+        /// <summary>As in Unity, an exception in a callback is logged and input goes on; Host.Errors keeps it.</summary>
+        void Raise(Action<CallbackContext> handler, InputActionPhase phase)
+        {
+            try { handler?.Invoke(new CallbackContext { action = this, phase = phase }); }
+            catch (Exception e) { Host.Errors.Add(e); Debug.LogError($"{name} callback: {e}"); }
+        }
     }
 
     public class InputActionMap
