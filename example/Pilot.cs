@@ -35,6 +35,16 @@ public static class Pilot
         finally { Release(); }
     }
 
+    /// <summary>Lands beside the customer and waits for it to run over and board.</summary>
+    public static bool Pickup(CustomerBehavior customer)
+    {
+        Vector3 pickup = customer.transform.position, from = Heli.position;
+        Vector3 side = new Vector3(from.x - pickup.x, 0, from.z - pickup.z).normalized * 4;
+        FlyTo(pickup + side, 60);
+        for (int i = 0; i < 500 && customer.gameObject.activeSelf; i++) Host.Frame();
+        return !customer.gameObject.activeSelf;
+    }
+
     public static void Release()
     {
         InputDevices.Set(Stick, Vector2.zero);

@@ -63,7 +63,7 @@ public static class Program
         var cargo = Host.Find<PlayerCargo>();
         Vector3 pickup = customer.transform.position;
         Say($"Customer waits at {pickup} in {customer.GetComponentInChildren<MeshRenderer>().material.color}, going to {customer.Destination}");
-        if (!Pickup(customer)) return Fail("no boarding");
+        if (!Pilot.Pickup(customer)) return Fail("no boarding");
         Say($"Boarded: trip timer {TextOf("Display")}, fare '{TextOf("Fare")}', tip '{TextOf("Tip")}', " +
             $"destination beam {Host.Find<DestinationController>().DestinationObjs[0].GetComponentInChildren<MeshRenderer>().material.color}, " +
             $"cargo slot {Host.Find<CargoSlotUI>().GetComponent<Image>().color}");
@@ -84,7 +84,7 @@ public static class Program
         Say($"Delivered: score '{TextOf("ScoreText")}', pop-up '{TextOf("ChangeText")?.Replace("\n", " ")}', seat free {cargo.HasSpace()}, trip HUD {Host.Find<CurrentTripUI>().gameObject.activeSelf}");
         Say($"Customer waits again at {customer.transform.position} in {customer.GetComponentInChildren<MeshRenderer>().material.color}");
 
-        if (!Pickup(customer)) return Fail("no second boarding");
+        if (!Pilot.Pickup(customer)) return Fail("no second boarding");
         var trips = Host.Find<TripManager>();
         Say($"Second trip: timer {TextOf("Display")}, waiting on the pad for it to run out");
         for (int i = 0; i < 6000 && trips.currentTrips().Count > 0; i++) Host.Frame();
@@ -101,17 +101,6 @@ public static class Program
         Host.Find<FirstMenuUI>().OnQuitClicked();
         Say($"Quit: {Host.QuitRequested}; errors logged by scripts: {Host.Errors.Count}");
         return Host.Errors.Count == 0 ? 0 : 1;
-    }
-
-    /// <summary>Lands beside the customer and waits for it to run over and board.</summary>
-    static bool Pickup(CustomerBehavior customer)
-    {
-        Vector3 pickup = customer.transform.position, from = Pilot.Heli.position;
-        Vector3 side = new Vector3(from.x - pickup.x, 0, from.z - pickup.z).normalized * 4;
-        bool boarded() => !customer.gameObject.activeSelf;
-        Pilot.FlyTo(pickup + side, 60);
-        for (int i = 0; i < 500 && !boarded(); i++) Host.Frame();
-        return boarded();
     }
 
     static int Fail(string what)
