@@ -184,7 +184,6 @@ public class PedestrianController : PausableBehavior
     /// </summary>
     PedestrianRingsBehavior.EdgeIndices SpawnPedestrian(PedestrianRingsBehavior.ActiveEdges edgeData, PedestrianBehavior pedestrian, int id, int count)
     {
-        characterFactory.SetNextMesh(pedestrian.gameObject);
         float randDistance = Random.Range(0f, edgeData.TotalEdgeLength);
         short edgeIndex = 0;
         bool edgeFound = false;
@@ -238,9 +237,10 @@ public class PedestrianController : PausableBehavior
 
         short nextNodeIndex = rings.NextNode(firstEdgeEndEdge);
 
-        // The object is activated before Init and Warp, so the agent is active when it is
-        // positioned.
+        // The object is activated before its mesh is set and before Init and Warp, so the model
+        // is found and the agent is active when it is positioned.
         pedestrian.gameObject.SetActive(true);
+        characterFactory.SetNextMesh(pedestrian.gameObject);
         pedestrian.Init();
         pedestrian.Warp(pos3);
         pedestrian.SetDestination(rings.NodePos(nextNodeIndex));
