@@ -36,9 +36,9 @@ public static class Program
         Say($"Home: first menu {Host.Find<FirstMenuUI>().gameObject.activeSelf}, focused '{Selectable.CurrentSelected?.name}', " +
             $"mixer master {Mixer("MasterVolume")} sfx {Mixer("SFXVolume")} music {Mixer("MusicVolume")}, '{TextOf("HighScore")}'");
         var cameraRoot = Host.Find<StartMenuCameraBehavior>().transform;
-        float yaw0 = cameraRoot.eulerAngles.y;
+        float yaw0 = cameraRoot.rotation.eulerAngles.y;
         Host.Run(1);
-        Say($"Menu camera sways: yaw {yaw0:0.0} -> {cameraRoot.eulerAngles.y:0.0}");
+        Say($"Menu camera sways: yaw {yaw0:0.0} -> {cameraRoot.rotation.eulerAngles.y:0.0}");
 
         Host.Find<FirstMenuUI>().OnSettingsClicked();
         Host.Frame();

@@ -23,7 +23,7 @@ public class HomeTests
         for (int i = 0; i < 400; i++)
         {
             Host.Frame();
-            float yaw = Angle.SmallestDelta(0, root.eulerAngles.y);
+            float yaw = Angle.SmallestDelta(0, root.rotation.eulerAngles.y);
             min = Mathf.Min(min, yaw);
             max = Mathf.Max(max, yaw);
         }
@@ -84,15 +84,9 @@ public class HomeTests
         Host.Find<SettingsUI>().CloseMenu();
         Assert.Contains("\"SFXVolume\":-0.25", File.ReadAllText(file));
 
-        World.Home(keepSaves: true);
+        // The next start loads them; then from the pause panel in a level, on the save data kept across scenes.
+        World.Level(keepSaves: true);
         Assert.Equal(-20f, World.Mixer("SFXVolume"), 3);
-
-        // From the pause panel in a level, on the save data kept across scenes.
-        Host.Find<FirstMenuUI>().OnSelectLevelClicked();
-        Host.Frame();
-        Host.FindAll<LevelButtonUI>()[0].Click();
-        Host.Frame();
-        Host.Frame();
         Host.Find<PauseUI>().OpenSettings();
         Host.Frame();
         var music = Host.Find<AudioSliderUI>("Music");

@@ -26,9 +26,9 @@ public static class World
         return file;
     }
 
-    public static void Level()
+    public static void Level(bool keepSaves = false)
     {
-        Home();
+        Home(keepSaves: keepSaves);
         Host.Find<FirstMenuUI>().OnSelectLevelClicked();
         Host.Frame();
         Host.FindAll<LevelButtonUI>()[0].Click();

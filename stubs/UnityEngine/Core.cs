@@ -31,7 +31,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object other ? this == other : o is null && destroyed;
         public override int GetHashCode() => base.GetHashCode();
 
@@ -49,10 +48,7 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new() => new T();
-    }
+    public class ScriptableObject : Object { }
 
     public class GameObject : Object
     {
@@ -62,7 +58,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool rect)
         {
@@ -107,7 +102,6 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         internal static T Find<T>(GameObject go)
@@ -182,7 +176,6 @@ namespace UnityEngine
             get => parentValue == null ? localRotation : parentValue.rotation * localRotation;
             set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
@@ -212,8 +205,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; internal set; }
-        public static float timeScale { get; set; } = 1;
-        public static int frameCount { get; internal set; }
     }
 
     public static class Debug
@@ -235,7 +226,6 @@ namespace UnityEngine
     {
         static System.Random random = new System.Random(0);
         public static void InitState(int seed) => random = new System.Random(seed);
-        public static float value => (float)random.NextDouble();
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
@@ -289,7 +279,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.Reset();
             InputSystem.InputDevices.Reset();
             UI.Selectable.CurrentSelected = null;
-            Time.time = 0; Time.frameCount = 0;
+            Time.time = 0;
             Physics.Reset();
         }
 
@@ -373,7 +363,6 @@ namespace UnityEngine
             Phase("Update");
             Phase("LateUpdate");
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             while (destroyQueue.Count > 0)
             {
                 var list = destroyQueue.ToList(); destroyQueue.Clear();

@@ -103,7 +103,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float pitch = 1, volume = 1;
+        public float pitch = 1;
         public bool isPlaying { get; private set; }
         public double ScheduledTime { get; private set; } = -1;
         public float PlayDelay { get; private set; }
@@ -119,10 +119,9 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
-        public void Play() { isPlaying = true; isPaused = false; }
-        public void Pause() { isPaused = isPlaying; isPlaying = false; }
-        public void Stop() { isPlaying = false; isPaused = false; }
+        public void Play() => isPlaying = true;
+        public void Pause() => isPlaying = false;
+        public void Stop() => isPlaying = false;
     }
 }
 
