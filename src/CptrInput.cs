@@ -1,11 +1,10 @@
-using System;
 using UnityEngine.InputSystem;
 
 /// <summary>
 /// The project's input actions, in the shape of the class Unity generates from them: Player (Move,
 /// Propel, Boost), Camera (Look) and Menu (Pause), each action with one binding.
 /// </summary>
-public class CptrInput : IDisposable
+public class CptrInput
 {
     private readonly InputActionMap m_Player;
     private readonly InputAction m_Player_Move;
@@ -29,13 +28,6 @@ public class CptrInput : IDisposable
         m_Menu = new InputActionMap("Menu", m_Menu_Pause);
     }
 
-    public void Dispose()
-    {
-        m_Player.Disable();
-        m_Camera.Disable();
-        m_Menu.Disable();
-    }
-
     public PlayerActions Player => new PlayerActions(this);
     public CameraActions Camera => new CameraActions(this);
     public MenuActions Menu => new MenuActions(this);
@@ -50,7 +42,6 @@ public class CptrInput : IDisposable
         public InputActionMap Get() { return m_Wrapper.m_Player; }
         public void Enable() { Get().Enable(); }
         public void Disable() { Get().Disable(); }
-        public bool enabled => Get().enabled;
     }
 
     public struct CameraActions
@@ -61,7 +52,6 @@ public class CptrInput : IDisposable
         public InputActionMap Get() { return m_Wrapper.m_Camera; }
         public void Enable() { Get().Enable(); }
         public void Disable() { Get().Disable(); }
-        public bool enabled => Get().enabled;
     }
 
     public struct MenuActions
@@ -72,7 +62,6 @@ public class CptrInput : IDisposable
         public InputActionMap Get() { return m_Wrapper.m_Menu; }
         public void Enable() { Get().Enable(); }
         public void Disable() { Get().Disable(); }
-        public bool enabled => Get().enabled;
         public void SetCallbacks(IMenuActions instance)
         {
             if (m_Wrapper.m_MenuActionsCallbackInterface != null)

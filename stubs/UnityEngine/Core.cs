@@ -176,7 +176,6 @@ namespace UnityEngine
             get => parentValue == null ? localRotation : parentValue.rotation * localRotation;
             set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
-        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
@@ -435,7 +434,6 @@ namespace UnityEngine
 
         internal static T Instantiate<T>(T original, Transform parent, bool placed, Vector3 position, Quaternion rotation) where T : Object
         {
-            if (original is not Component && original is not GameObject) return (T)Clone.Asset(original);
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<object, object>();
             building++;
@@ -543,15 +541,6 @@ namespace UnityEngine
                 return copy;
             }
             return v;
-        }
-
-        internal static Object Asset(Object original)
-        {
-            var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            var map = new Dictionary<object, object>();
-            CopyFields(original, copy, map);
-            copy.name = original.name + "(Clone)";
-            return copy;
         }
     }
 }

@@ -83,7 +83,7 @@ namespace UnityEngine
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        static Quaternion Axis(Vector3 axis, float degrees)
+        internal static Quaternion Axis(Vector3 axis, float degrees)
         {
             float h = degrees * Mathf.Deg2Rad / 2, s = (float)Math.Sin(h);
             return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));

@@ -96,7 +96,7 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint { public Vector3 point; public Vector3 normal; }
+    public struct ContactPoint { public Vector3 point; }
 
     public class Collision
     {
@@ -202,17 +202,11 @@ namespace UnityEngine
                 {
                     Vector3 axis = w.normalized;
                     float deg = w.magnitude * dt * Mathf.Rad2Deg;
-                    rb.rotation = AxisAngle(axis, deg) * rb.rotation;
+                    rb.rotation = Quaternion.Axis(axis, deg) * rb.rotation;
                 }
             }
             rb.force = Vector3.zero;
             rb.velocityChange = Vector3.zero;
-        }
-
-        static Quaternion AxisAngle(Vector3 axis, float degrees)
-        {
-            float h = degrees * Mathf.Deg2Rad / 2, s = (float)Math.Sin(h);
-            return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
         }
 
         /// <summary>Pushes moving bodies apart along the axis of least overlap and takes their velocity into each other.</summary>
@@ -243,7 +237,7 @@ namespace UnityEngine
             }
             Vector3 lo = new Vector3(Math.Max(ba.min.x, bb.min.x), Math.Max(ba.min.y, bb.min.y), Math.Max(ba.min.z, bb.min.z));
             Vector3 hi = new Vector3(Math.Min(ba.max.x, bb.max.x), Math.Min(ba.max.y, bb.max.y), Math.Min(ba.max.z, bb.max.z));
-            var contacts = new[] { new ContactPoint { point = (lo + hi) / 2, normal = n } };
+            var contacts = new[] { new ContactPoint { point = (lo + hi) / 2 } };
             return (new Collision { gameObject = rb != null ? rb.gameObject : b.gameObject, collider = b, rigidbody = rb, contacts = contacts, impulse = impulse, relativeVelocity = va - vb },
                     new Collision { gameObject = ra != null ? ra.gameObject : a.gameObject, collider = a, rigidbody = ra, contacts = contacts, impulse = impulse, relativeVelocity = vb - va });
         }

@@ -78,7 +78,6 @@ namespace UnityEngine
         public float StateTime { get; private set; }
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) { State = stateName; StateTime = normalizedTime; }
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo { stateName = State, length = 1, normalizedTime = StateTime };
         public bool IsInTransition(int layerIndex) => false;
@@ -99,19 +98,17 @@ namespace UnityEngine
         public static double dspTime => Time.time;
     }
 
-    /// <summary>Records what the game plays: the clip, pitch, playing flag, delays, schedules and one-shots.</summary>
+    /// <summary>Records what the game plays: the clip, pitch, playing flag and schedule.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float pitch = 1;
         public bool isPlaying { get; private set; }
         public double ScheduledTime { get; private set; } = -1;
-        public float PlayDelay { get; private set; }
-        public AudioClip LastOneShot { get; private set; }
         public void Play() => isPlaying = true;
-        public void PlayDelayed(float delay) { PlayDelay = delay; isPlaying = true; }
+        public void PlayDelayed(float delay) => isPlaying = true;
         public void PlayScheduled(double time) { ScheduledTime = time; isPlaying = true; }
-        public void PlayOneShot(AudioClip oneShot) => LastOneShot = oneShot;
+        public void PlayOneShot(AudioClip oneShot) { }
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
     }
