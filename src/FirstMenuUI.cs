@@ -32,6 +32,7 @@ public class FirstMenuUI : SelectableMenuUI {
     }
 
     public void OnSettingsClicked() {
+        settingsUI.Init(StartMenuController.Instance.GetComponentInChildren<SaveDataController>());
         settingsUI.OpenMenu();
     }
 

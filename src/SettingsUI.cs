@@ -13,11 +13,13 @@ public class SettingsUI : MonoBehaviour {
     private SaveDataFields.SaveData.SettingsFields initialSettings;
 
     /// <summary>
-    /// Hands over the save data kept across scenes, which a level's settings cannot reference.
+    /// Hands over the save data kept across scenes, which a level's settings and the home's after a
+    /// return cannot reference, and passes it on to the slider group below.
     /// </summary>
     public void Init(SaveDataController saveDataController) {
         this.saveDataController = saveDataController;
         this.saveData = saveDataController.GetComponent<SaveDataFields>();
+        GetComponentInChildren<AudioSliderGroupUI>(true).Init(saveData);
     }
 
     /// <summary>

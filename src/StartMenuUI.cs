@@ -37,6 +37,7 @@ public class StartMenuUI : MonoBehaviour {
 
     private void Start() {
         firstMenu.enabled = true;
+        saveData = StartMenuController.Instance.GetComponentInChildren<SaveDataFields>();
         updateVolume();
     }
 

@@ -145,7 +145,7 @@ public class LevelTests
     [Fact]
     public void TheLevelEndsWithTheScoreSavedAsHighScoreThenReplaysOrGoesHome()
     {
-        World.Level();
+        string file = World.Level(saveJson: "{\"SaveDataVersion\":1,\"HighScore\":0,\"Settings\":{\"MasterVolume\":-0.1,\"SFXVolume\":-0.2,\"MusicVolume\":-0.3}}");
         var customer = Host.Find<CustomerBehavior>();
         var score = Host.Find<ScoreController>();
         Assert.True(Pilot.Pickup(customer));
@@ -157,8 +157,7 @@ public class LevelTests
         Assert.True(panel.activeSelf);
         Assert.InRange(TimeController.Time, 89.9f, 90.1f);
         Assert.Equal("Final Score: " + MoneyTextUI.MoneyText(new Money(score.Score)), World.Text("FinalScore"));
-        string saved = File.ReadAllText(Host.Find<SaveDataController>().Destination());
-        Assert.Contains($"\"HighScore\":{score.Score}", saved);
+        Assert.Contains($"\"HighScore\":{score.Score}", File.ReadAllText(file));
 
         Host.Find<EventController>().ReplayLevel();
         Host.Frame();
@@ -171,6 +170,16 @@ public class LevelTests
         Host.Frame();
         Host.Frame();
         Assert.Equal("High Score: " + MoneyTextUI.MoneyText(new Money(score.Score)), World.Text("HighScore"));
+        Assert.Equal(new[] { -8f, -16f, -24f }, new[] { "Master", "SFX", "Music" }.Select(n => (float)System.Math.Round(World.Mixer(n + "Volume"), 3)));
+        Host.Find<FirstMenuUI>().OnSettingsClicked();
+        Host.Frame();
+        var music = Host.Find<AudioSliderUI>("Music");
+        Assert.Equal(-0.3f, music.Slider.value);
+        music.Slider.value = 0.25f;
+        music.OnValueChanged();
+        Host.Find<SettingsUI>().CloseMenu();
+        Assert.Contains("\"MusicVolume\":0.25", File.ReadAllText(file));
+        Assert.Empty(Host.Errors);
 
         World.Level();
         Host.Find<EventController>().ExitGame();

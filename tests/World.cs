@@ -26,14 +26,15 @@ public static class World
         return file;
     }
 
-    public static void Level(bool keepSaves = false)
+    public static string Level(bool keepSaves = false, string saveJson = null)
     {
-        Home(keepSaves: keepSaves);
+        string file = Home(saveJson, keepSaves);
         Host.Find<FirstMenuUI>().OnSelectLevelClicked();
         Host.Frame();
         Host.FindAll<LevelButtonUI>()[0].Click();
         Host.Frame();
         Host.Frame();
+        return file;
     }
 
     /// <summary>Puts the helicopter somewhere at rest, as a test's own setup.</summary>
