@@ -47,16 +47,26 @@ public class LevelTests
         Assert.InRange((Flat(h) - Flat(Host.Find<MapCameraBehavior>().transform.position)).magnitude, 0, 0.5f);
         Assert.InRange((Flat(h) - Flat(Host.Find<PlayerIconUI>().transform.position)).magnitude, 0, 0.5f);
         Assert.InRange(Vector3.Distance(Host.Find<SpawnRadiusController>().SpawnRadiusPosition, new Vector2(h.x, h.z)), 4, 6);
+
+        // Beside the building (its side at x -55), the rotor's bumper 0.8 m into the wall pushes it off.
+        World.Place(new Vector3(-53.8f, 8, -60));
+        heli.rotation = Quaternion.identity;
+        Host.Run(1);
+        Assert.True(Host.Find<ParticleSystem>("Sparks").isPlaying);
+        Assert.InRange(heli.position.x, -53.7f, -53f);
     }
 
     [Fact]
     public void DroppingToTheGroundBouncesAndStunsAndAPadLandingIsGrounded()
     {
         World.Level();
-        World.Place(new Vector3(20, 2, -20));
+        World.Place(new Vector3(20, 8, -20));
         var controls = Host.Find<PlayerControls>();
         var smoke = Host.Find<ParticleSystem>("Smoke");
-        for (int i = 0; i < 100 && controls.enabled; i++) Host.Frame();
+        InputDevices.Set(Pilot.Stick, new Vector2(0, 1));
+        Host.Run(0.3f);
+        Pilot.Release();
+        for (int i = 0; i < 300 && controls.enabled; i++) Host.Frame();
         Assert.False(controls.enabled);
         Assert.True(smoke.isPlaying);
         Host.Frame();
