@@ -8,13 +8,13 @@ public class HomeTests
     [Fact]
     public void StartMenuOpensWithStoredVolumesHighScoreAndSwayingCamera()
     {
-        World.Home("{\"SaveDataVersion\":1,\"HighScore\":1234,\"Settings\":{\"MasterVolume\":-0.3,\"SFXVolume\":-0.5,\"MusicVolume\":0}}");
+        World.Home("{\"SaveDataVersion\":1,\"HighScore\":1234,\"Settings\":{\"MasterVolume\":-0.3,\"SFXVolume\":-0.2,\"MusicVolume\":0}}");
 
         Assert.True(Host.Find<FirstMenuUI>().gameObject.activeSelf);
         Assert.False(Host.Find<LevelSelectionMenuUI>().gameObject.activeSelf);
         Assert.Equal("SelectLevelButton", Selectable.CurrentSelected.name);
         Assert.Equal(-24f, World.Mixer("MasterVolume"), 3);
-        Assert.Equal(-40f, World.Mixer("SFXVolume"), 3);
+        Assert.Equal(-16f, World.Mixer("SFXVolume"), 3);
         Assert.Equal(0f, World.Mixer("MusicVolume"), 3);
         Assert.Equal("High Score: $12.34", World.Text("HighScore"));
 

@@ -237,6 +237,7 @@ public class LevelTests
         Host.Run(0.5f);
         Assert.True(TimeController.Time > clock);
         Assert.NotEqual(carPosition, car.position);
+        Assert.All(Host.FindAll<AttackHeliBehavior>(), h => Assert.False(h.GetComponentInChildren<Rigidbody>().isKinematic));
         Assert.Empty(Host.Errors);
     }
 

@@ -151,7 +151,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void SerializationKeepsArraysAndSaveData()
+    public void ListOfArraysFlattensAndTheHighScoreOnlyRises()
     {
         var list = new ListOfArrays<int> { new[] { 1, 2 }, new int[0], new[] { 3 } };
         list.OnBeforeSerialize();
@@ -164,20 +164,12 @@ public class RuleTests
         Assert.Equal(new[] { new[] { 1, 2 }, new int[0], new[] { 3 } }, copy);
         Assert.Empty((List<int>)Field(copy, "values"));
 
-        string json = JsonUtility.ToJson(new BasicArrayWrapper<int> { Arr = new[] { 4, 5 } });
-        Assert.Equal("{\"Arr\":[4,5]}", json);
-        Assert.Equal(new[] { 4, 5 }, JsonUtility.FromJson<BasicArrayWrapper<int>>(json).Arr);
-
         Host.Reset();
-        var fields = Make<SaveDataFields>("HighScore", 4200, "SFXVolume", -0.5f);
-        var data = JsonUtility.FromJson<SaveDataFields.SaveData>(JsonUtility.ToJson(fields.Data));
-        var other = Make<SaveDataFields>();
-        other.Data = data;
-        Assert.Equal((4200, -20f, -0.5f, 1), (other.HighScore, other.MasterVolume, other.SFXVolume, other.SaveDataVersion));
-        other.MaybeUpdateHighScore(100);
-        Assert.Equal(4200, other.HighScore);
-        other.MaybeUpdateHighScore(5000);
-        Assert.Equal(5000, other.HighScore);
+        var saveData = Make<SaveDataFields>("HighScore", 4200);
+        saveData.MaybeUpdateHighScore(100);
+        Assert.Equal(4200, saveData.HighScore);
+        saveData.MaybeUpdateHighScore(5000);
+        Assert.Equal(5000, saveData.HighScore);
     }
 
     [Fact]

@@ -36,7 +36,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => Host.Instantiate(original, null, false, default, default);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Host.Instantiate(original, parent, false, default, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Host.Instantiate(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Host.Instantiate(original, parent, true, position, rotation);
 
         public static void Destroy(Object obj) { if (obj != null) Host.destroyQueue.Add(obj); }
@@ -58,7 +57,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool rect)
         {
             this.name = name;
@@ -92,7 +90,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => Component.Find<T>(this);
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Host.All().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();

@@ -10,12 +10,8 @@ namespace UnityEngine.InputSystem
     {
         public struct CallbackContext
         {
-            public InputAction action { get; internal set; }
             public InputActionPhase phase { get; internal set; }
             public bool started => phase == InputActionPhase.Started;
-            public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
-            public T ReadValue<T>() where T : struct => action.ReadValue<T>();
         }
 
         public string name { get; }
@@ -31,7 +27,6 @@ namespace UnityEngine.InputSystem
             if (actionMap == null || !actionMap.enabled) return default;
             object v = InputDevices.Get(binding);
             if (v is T t) return t;
-            if (typeof(T) == typeof(float) && v is Vector2 v2) return (T)(object)v2.magnitude;
             return default;
         }
 
@@ -47,7 +42,7 @@ namespace UnityEngine.InputSystem
         /// <summary>As in Unity, an exception in a callback is logged and input goes on; Host.Errors keeps it.</summary>
         void Raise(Action<CallbackContext> handler, InputActionPhase phase)
         {
-            try { handler?.Invoke(new CallbackContext { action = this, phase = phase }); }
+            try { handler?.Invoke(new CallbackContext { phase = phase }); }
             catch (Exception e) { Host.Errors.Add(e); Debug.LogError($"{name} callback: {e}"); }
         }
     }

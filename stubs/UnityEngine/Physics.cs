@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine, not the engine: a plain physics step with axis-aligned boxes and spheres.
+// Colliders under one root object never touch: this stands in for the layer collision matrix a project would set.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,12 +102,8 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
-        public Transform transform => gameObject.transform;
         public ContactPoint[] contacts { get; internal set; }
         public Vector3 impulse { get; internal set; }
-        public Vector3 relativeVelocity { get; internal set; }
     }
 
     public struct RaycastHit
@@ -114,7 +111,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
@@ -171,8 +167,8 @@ namespace UnityEngine
                 if (a.isTrigger || b.isTrigger) messages.Add(() => TriggerMessages(a, b, "OnTriggerExit"));
                 else messages.Add(() =>
                 {
-                    SendTo(a, a.attachedRigidbody, "OnCollisionExit", new Collision { gameObject = b.gameObject, collider = b, contacts = new ContactPoint[0] });
-                    SendTo(b, b.attachedRigidbody, "OnCollisionExit", new Collision { gameObject = a.gameObject, collider = a, contacts = new ContactPoint[0] });
+                    SendTo(a, a.attachedRigidbody, "OnCollisionExit", new Collision { gameObject = b.gameObject, contacts = new ContactPoint[0] });
+                    SendTo(b, b.attachedRigidbody, "OnCollisionExit", new Collision { gameObject = a.gameObject, contacts = new ContactPoint[0] });
                 });
             }
             touching = now;
@@ -238,8 +234,8 @@ namespace UnityEngine
             Vector3 lo = new Vector3(Math.Max(ba.min.x, bb.min.x), Math.Max(ba.min.y, bb.min.y), Math.Max(ba.min.z, bb.min.z));
             Vector3 hi = new Vector3(Math.Min(ba.max.x, bb.max.x), Math.Min(ba.max.y, bb.max.y), Math.Min(ba.max.z, bb.max.z));
             var contacts = new[] { new ContactPoint { point = (lo + hi) / 2 } };
-            return (new Collision { gameObject = rb != null ? rb.gameObject : b.gameObject, collider = b, rigidbody = rb, contacts = contacts, impulse = impulse, relativeVelocity = va - vb },
-                    new Collision { gameObject = ra != null ? ra.gameObject : a.gameObject, collider = a, rigidbody = ra, contacts = contacts, impulse = impulse, relativeVelocity = vb - va });
+            return (new Collision { gameObject = rb != null ? rb.gameObject : b.gameObject, contacts = contacts, impulse = impulse },
+                    new Collision { gameObject = ra != null ? ra.gameObject : a.gameObject, contacts = contacts, impulse = impulse });
         }
 
         static void TriggerMessages(Collider a, Collider b, string message)
