@@ -19,9 +19,9 @@ public class AudioSliderUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Throws if nothing has subscribed to ValueChanged.
+    /// Does nothing while nobody listens, as when OnEnable sets the slider before Start subscribes.
     /// </summary>
     public void OnValueChanged() {
-        ValueChanged(Slider.value);
+        ValueChanged?.Invoke(Slider.value);
     }
 }

@@ -25,9 +25,10 @@ public class ListOfArrays<T> : List<T[]>, ISerializationCallbackReceiver {
     }
 
     /// <summary>
-    /// Appends rebuilt arrays to the list, then clears the buffers so the data exists only once.
+    /// Rebuilds the list from the buffers, then clears them so the data exists only once.
     /// </summary>
     public void OnAfterDeserialize() {
+        Clear();
         int k = 0;
         for (int i = 0; i < lengths.Count; i++) {
             int length = lengths[i];

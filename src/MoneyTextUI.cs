@@ -20,14 +20,14 @@ public class MoneyTextUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Cents are padded to two digits, so 3 dollars 5 cents reads "$3.05".
+    /// Cents are padded to two digits, so 3 dollars 5 cents reads "$3.05"; -150 cents reads "-$1.50".
     /// </summary>
     public static string MoneyText(Money money)
     {
-        string moneyString = "$" + money.dollars + ".";
-        if (money.cents < 10)
+        string moneyString = (money.TotalCents() < 0 ? "-$" : "$") + Mathf.Abs(money.dollars) + ".";
+        if (Mathf.Abs(money.cents) < 10)
             moneyString += "0";
-        return moneyString + money.cents;
+        return moneyString + Mathf.Abs(money.cents);
     }
 
     private string moneyText()

@@ -20,15 +20,15 @@ public class PedestrianRingNodeBehavior : MonoBehaviour
     }
 
     /// <summary>
-    /// Hit is true while anything stays in the trigger. It is cleared in LateUpdate, and physics
-    /// callbacks set it again before the next Update.
+    /// Hit is true while anything stays in the trigger. It is cleared in FixedUpdate, just before the
+    /// physics step whose callbacks set it again, so frames without a physics step keep the last one.
     /// </summary>
     private void OnTriggerStay2D(Collider2D collision)
     {
         hit = true;
     }
 
-    private void LateUpdate()
+    private void FixedUpdate()
     {
         hit = false;
     }

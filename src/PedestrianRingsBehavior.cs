@@ -264,7 +264,7 @@ public class PedestrianRingsBehavior : MonoBehaviour
     private int currentRetNodeValue;
     /// <summary>
     /// Loops until a neighbor other than startNode comes up. If endNode's only neighbor is
-    /// startNode, it never ends.
+    /// startNode, it returns startNode, which turns the walker back.
     /// </summary>
     public short NextNode(short startNode, short endNode)
     {
@@ -272,7 +272,7 @@ public class PedestrianRingsBehavior : MonoBehaviour
         do
         {
             nextNode = NextNode(endNode);
-        } while (nextNode == startNode);
+        } while (nextNode == startNode && nodeNeighborDivisor[endNode + 1] - nodeNeighborDivisor[endNode] > 1);
         return nextNode;
     }
 

@@ -73,9 +73,8 @@ public class PlayerBehavior : MonoBehaviour
                 // Vertical velocity is zeroed before the upward blast so a fast descent does not
                 // cancel the bounce.
                 heliRB.velocity -= new Vector3(0, heliRB.velocity.y, 0);
-                // Mass is applied here and again inside ExplosionImpact, so the force scales with
-                // mass squared.
-                ExplosionImpact(2000.0f * heliRB.mass, heliRB.position - new Vector3(0, 1, 0), 5.0f, 100);
+                // ExplosionImpact applies the mass, so the bounce is the same for any mass.
+                ExplosionImpact(2000.0f, heliRB.position - new Vector3(0, 1, 0), 5.0f, 100);
                 
                 Stun(2.0f);
             }

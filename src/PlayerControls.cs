@@ -214,6 +214,11 @@ public class PlayerControls : MonoBehaviour
 
             rb.AddForce(force);
         }
+        else
+        {
+            boostL.Stop();
+            boostR.Stop();
+        }
 
         // gravity.y is negative, so at any Propel input above 0 this adds g times the input to
         // cancel gravity, on top of the ascend acceleration.

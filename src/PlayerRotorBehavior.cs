@@ -108,7 +108,7 @@ public class PlayerRotorBehavior : MonoBehaviour
         // player's current rotation each frame.
         offset = parent.position - player.position;
         Vector3 r = player.rotation.eulerAngles;
-        offset = Quaternion.Euler(-r) * offset;
+        offset = Quaternion.Inverse(Quaternion.Euler(r)) * offset;
 
         // The rotor rigidbody's own angular cap is set to the same limit used for input.
         boxCollider.GetComponent<Rigidbody>().maxAngularVelocity = maxAngularVelocity;

@@ -26,9 +26,9 @@ public struct RigidbodyPauser
 
     public void Unpause(Rigidbody rb)
     {
-        // Velocities are written before isKinematic is cleared.
+        // isKinematic is cleared first, because a kinematic body ignores the velocities written to it.
+        rb.isKinematic = false;
         rb.velocity = velocity;
         rb.angularVelocity = angularVelocity;
-        rb.isKinematic = false;
     }
 }

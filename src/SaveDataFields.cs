@@ -30,7 +30,7 @@ public class SaveDataFields : MonoBehaviour
     
     public int HighScore;
     public int SaveDataVersion = 1;
-    public float MasterVolume = -20f;
+    public float MasterVolume = -0.25f;
     public float SFXVolume;
     public float MusicVolume;
 

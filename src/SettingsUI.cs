@@ -35,7 +35,7 @@ public class SettingsUI : MonoBehaviour {
         if (Closed != null) { Closed(); }
 
         // Saves only when the settings differ from the snapshot taken in OpenMenu.
-        if(initialSettings != saveData.Data.Settings) {
+        if(JsonUtility.ToJson(initialSettings) != JsonUtility.ToJson(saveData.Data.Settings)) {
             saveDataController.Save();
         }
     }

@@ -20,6 +20,7 @@ public class TripManager : MonoBehaviour
         public int FromId;
         public int ToId;
         public bool Active;
+        public float TimeStarted;
     }
 
     public delegate void CompletedTripDel(Trip trip, float timeEnd);
@@ -193,7 +194,7 @@ public class TripManager : MonoBehaviour
         return new Trip(
             this.tripTransforms[tripData.FromId].position,
             this.tripTransforms[tripData.ToId].position,
-            currentTripTimeStart);
+            tripData.TimeStarted);
     }
 
     private void assignTrip(int customerId)
@@ -215,11 +216,11 @@ public class TripManager : MonoBehaviour
 
     private void onCustomerPickedUp(CustomerBehavior customer)
     {
-        // All trips share one start time field, so a new pickup changes the start time reported
-        // for every active trip.
+        // Each trip keeps its own start time, so a later pickup leaves the others' as they were.
         currentTripTimeStart = TimeController.Time;
 
         int customerId = customers.IndexOf( customer );
+        trips[customerId].TimeStarted = currentTripTimeStart;
 
         if (this.TripStart != null)
         {
@@ -375,6 +376,7 @@ public class TripManager : MonoBehaviour
             int customerId =
                 this.customers.IndexOf(customer);
             TripData td = this.trips[customerId];
+            td.TimeStarted = this.currentTripTimeStart;
 
             Trip trip = this.tripDataToTrip(td);
 

@@ -72,9 +72,11 @@ public class HomeTests
     public void SettingsSetTheMixerAndAreSavedAndLoadedOnTheNextStart()
     {
         string file = World.Home();
+        Assert.Equal(-20f, World.Mixer("MasterVolume"), 3);
         Host.Find<FirstMenuUI>().OnSettingsClicked();
-        Host.Frame();
         var sfx = Host.Find<AudioSliderUI>("SFX");
+        sfx.OnValueChanged(); // as the slider calls it when OnEnable sets its value, before Start
+        Host.Frame();
         Assert.Equal(-0.5f, sfx.Slider.value);
         sfx.Slider.value = -0.25f;
         sfx.OnValueChanged();

@@ -127,6 +127,16 @@ public class LevelTests
         Assert.NotEqual(color, BeamColor(customer));
         Assert.False(destination.gameObject.activeSelf);
         Assert.Empty(Host.Errors);
+
+        // Two customers boarding at different times keep their own start times.
+        World.Level(beforeStart: () => Scenes.Set(Host.Find<TripManager>(), "customerCount", 2));
+        var customers = Host.FindAll<CustomerBehavior>();
+        Assert.True(Pilot.Pickup(customers[0]));
+        Assert.True(customers[1].gameObject.activeSelf);
+        Host.Run(1);
+        Assert.True(Pilot.Pickup(customers[1]));
+        var trips = Host.Find<TripManager>().currentTrips();
+        Assert.True(trips[1].TimeStarted - trips[0].TimeStarted > 1, $"{trips[0].TimeStarted} {trips[1].TimeStarted}");
     }
 
     [Fact]

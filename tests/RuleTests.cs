@@ -148,6 +148,13 @@ public class RuleTests
         Assert.Equal(0, rings.NextNode(active, 0, 1));
         nodeHits[2] = true;
         Assert.Equal(2, rings.NextNode(active, 0, 1));
+
+        // Without the link from node 3 back to node 0, node 0 is a dead end: the walker turns back.
+        Host.FindAll<PedestrianRingNodeMappingBehavior>()[3].Neighbors.RemoveAt(1);
+        Host.Find<PedestrianRingCollection>().Bake();
+        var walk = System.Threading.Tasks.Task.Run(() => rings.NextNode(1, 0));
+        Assert.True(walk.Wait(2000));
+        Assert.Equal(1, walk.Result);
     }
 
     [Fact]
@@ -163,6 +170,8 @@ public class RuleTests
         copy.OnAfterDeserialize();
         Assert.Equal(new[] { new[] { 1, 2 }, new int[0], new[] { 3 } }, copy);
         Assert.Empty((List<int>)Field(copy, "values"));
+        list.OnAfterDeserialize(); // the same object read back after it was written
+        Assert.Equal(new[] { new[] { 1, 2 }, new int[0], new[] { 3 } }, list);
 
         Host.Reset();
         var saveData = Make<SaveDataFields>("HighScore", 4200);

@@ -26,13 +26,15 @@ public static class World
         return file;
     }
 
-    public static string Level(bool keepSaves = false, string saveJson = null)
+    /// <param name="beforeStart">a test's own change to the loaded level before its scripts start</param>
+    public static string Level(bool keepSaves = false, string saveJson = null, System.Action beforeStart = null)
     {
         string file = Home(saveJson, keepSaves);
         Host.Find<FirstMenuUI>().OnSelectLevelClicked();
         Host.Frame();
         Host.FindAll<LevelButtonUI>()[0].Click();
         Host.Frame();
+        beforeStart?.Invoke();
         Host.Frame();
         return file;
     }

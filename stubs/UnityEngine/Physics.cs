@@ -20,9 +20,14 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
-        public bool useGravity = true, isKinematic;
+        public bool useGravity = true;
         public RigidbodyConstraints constraints;
-        public Vector3 velocity, angularVelocity;
+        [SerializeField] bool isKinematicValue;
+        Vector3 velocityValue, angularVelocityValue;
+        /// <summary>As in Unity, a body made kinematic stops, and ignores the velocities written to it.</summary>
+        public bool isKinematic { get => isKinematicValue; set { isKinematicValue = value; if (value) velocityValue = angularVelocityValue = Vector3.zero; } }
+        public Vector3 velocity { get => velocityValue; set { if (!isKinematic) velocityValue = value; } }
+        public Vector3 angularVelocity { get => angularVelocityValue; set { if (!isKinematic) angularVelocityValue = value; } }
         internal Vector3 force, velocityChange;
 
         public Vector3 position { get => transform.position; set => transform.position = value; }
