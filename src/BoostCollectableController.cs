@@ -81,17 +81,17 @@ public class BoostCollectableController : PausableBehavior
         assignPosition(boostCollectables.Count - 1);
     }
 
-    // assign the collectable the position in the index heliID
-    private void assignPosition(int heliID)
+    // assign the collectable the position in the index boostID
+    private void assignPosition(int boostID)
     {
         // choose the location to spawn from
         int locID = randomSpawner.randomLocation();
 
         // place the collectable at that location
-        BoostCollectableBehavior boost = boostCollectables[heliID];
+        BoostCollectableBehavior boost = boostCollectables[boostID];
         boost.transform.position = spawnLocations[locID];
 
-        locMap[heliID] = locID;
+        locMap[boostID] = locID;
     }
 
     /// <summary>
@@ -101,12 +101,12 @@ public class BoostCollectableController : PausableBehavior
     private void onBoostDestroyed(BoostCollectableBehavior boost)
     {
         // get the index
-        int heliID = boostCollectables.IndexOf(boost);
+        int boostID = boostCollectables.IndexOf(boost);
 
         // get its location map
-        int locID = locMap[heliID];
+        int locID = locMap[boostID];
         // replace the collectable
-        assignPosition(heliID);
+        assignPosition(boostID);
 
         // remove it from the list of used locations
         randomSpawner.UsedLocations[locID] = false;

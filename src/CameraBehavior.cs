@@ -102,11 +102,11 @@ public class CameraBehavior : MonoBehaviour
             // reaches straight up or down.
             float pitchOffset = 20f;
             const float pitchMax = 90f;
-            float minLookPitch = pitchMax - pitchOffset;
+            float maxLookPitch = pitchMax - pitchOffset;
 
-            float maxLookPitch = -minLookPitch;
+            float minLookPitch = -maxLookPitch;
 
-            pitch = Mathf.Clamp(pitch + scaledInput.y, maxLookPitch, minLookPitch);
+            pitch = Mathf.Clamp(pitch + scaledInput.y, minLookPitch, maxLookPitch);
         }
 
         setPosition();

@@ -7,18 +7,18 @@ public class FXPauser : PausableBehavior
 {
     public override void Pause()
     {
-        foreach (Transform trnsfrm in transform)
+        foreach (Transform child in transform)
         {
-            trnsfrm.GetComponent<ParticleSystem>().Pause();
+            child.GetComponent<ParticleSystem>().Pause();
         }
     }
 
     public override void Unpause()
     {
-        foreach (Transform trnsfrm in transform)
+        foreach (Transform child in transform)
         {
             // Play resumes all children, including any that were stopped before the pause.
-            trnsfrm.GetComponent<ParticleSystem>().Play();
+            child.GetComponent<ParticleSystem>().Play();
         }
     }
 }

@@ -34,8 +34,8 @@ public class ModelStackBehavior : MonoBehaviour
         {
             for (int i = 0; i < data.LayerCount; i++)
             {
-                GameObject gameObject = GameObject.Instantiate(data.Prefab, this.transform);
-                gameObject.transform.position = curPos;
+                GameObject layerObject = GameObject.Instantiate(data.Prefab, this.transform);
+                layerObject.transform.position = curPos;
                 // Each layer of a prefab raises the next one by its OffsetY. Two layers at 3 and
                 // one at 2 reach a total height of 8.
                 curPos += new Vector3(0.0f, data.OffsetY, 0.0f);

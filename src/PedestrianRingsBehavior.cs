@@ -166,14 +166,13 @@ public class PedestrianRingsBehavior : MonoBehaviour
             short currentNodeNeighborDivisor = 0;
             for (int i = 0; i < nodeNeighborIndicesTemp.Count; i++)
             {
-                //current node current neighbors
-                short[] cNNeighbors = nodeNeighborIndicesTemp[i].ToArray();
+                short[] currentNodeNeighbors = nodeNeighborIndicesTemp[i].ToArray();
                 nodeNeighborDivisor.Add(currentNodeNeighborDivisor);
-                currentNodeNeighborDivisor += (short)cNNeighbors.Length;
+                currentNodeNeighborDivisor += (short)currentNodeNeighbors.Length;
 
-                for (int j = 0; j < cNNeighbors.Length; j++)
+                for (int j = 0; j < currentNodeNeighbors.Length; j++)
                 {
-                    nodeNeighborIndices.Add(cNNeighbors[j]);
+                    nodeNeighborIndices.Add(currentNodeNeighbors[j]);
                 }
             }
             // The final entry closes the last node's range, so divisor.Count is nodeCount + 1.
@@ -278,17 +277,17 @@ public class PedestrianRingsBehavior : MonoBehaviour
 
     public short NextNode(short fromNode)
     {
-        int lowMidHighDif = nodeNeighborDivisor[fromNode + 1] - nodeNeighborDivisor[fromNode];
+        int neighborCount = nodeNeighborDivisor[fromNode + 1] - nodeNeighborDivisor[fromNode];
 
         // Random.Range with ints excludes the max, so this gives an offset in [0, count).
-        int high = Random.Range(0, lowMidHighDif);
+        int offset = Random.Range(0, neighborCount);
 
-        if (lowMidHighDif <= 1)
+        if (neighborCount <= 1)
         {
-            Debug.Log("Max " + lowMidHighDif + " fromNode " + fromNode);
+            Debug.Log("Max " + neighborCount + " fromNode " + fromNode);
         }
 
-        short ret = nodeNeighborIndices[nodeNeighborDivisor[fromNode] + high];
+        short ret = nodeNeighborIndices[nodeNeighborDivisor[fromNode] + offset];
 
         currentRetNodeValue++;
 
