@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,10 +20,10 @@ public class CargoBarUI : MonoBehaviour
     [SerializeField]
     private CargoSlotUI cargoSlotPrefab;
 
-    private System.Collections.Generic.List<CustomerBehavior> customers;
-    private System.Collections.Generic.List<CargoSlotUI> cargoSlots;
-    private System.Collections.Generic.List<int> cargoColorIds;
-    private System.Collections.Generic.List<int> tripIds;
+    private List<CustomerBehavior> customers;
+    private List<CargoSlotUI> cargoSlots;
+    private List<int> cargoColorIds;
+    private List<int> tripIds;
     private int[] idToCargoIndex;
     private int currentTripId;
 
@@ -30,9 +31,9 @@ public class CargoBarUI : MonoBehaviour
     {
         // One slot is made per cargo seat, and the pooled slots are reused for every refresh.
         int capacity = playerCargo.Capacity;
-        customers = new System.Collections.Generic.List<CustomerBehavior>(capacity);
-        cargoSlots = new System.Collections.Generic.List<CargoSlotUI>(capacity);
-        cargoColorIds = new System.Collections.Generic.List<int>(capacity);
+        customers = new List<CustomerBehavior>(capacity);
+        cargoSlots = new List<CargoSlotUI>(capacity);
+        cargoColorIds = new List<int>(capacity);
         for (int i = 0; i < capacity; i++)
         {
             customers.Add(null);
@@ -87,11 +88,11 @@ public class CargoBarUI : MonoBehaviour
     /// Pairs timers and customer IDs by position, so both lists must come in the same order and the
     /// same length.
     /// </summary>
-    private System.Collections.Generic.List<(Timer timer, int customerId)> sortedTimers()
+    private List<(Timer timer, int customerId)> sortedTimers()
     {
-        var currentTimers = new System.Collections.Generic.List<Timer>(tripManager.GetComponent<TripTimerBehavior>().CurrentTimers());
+        var currentTimers = new List<Timer>(tripManager.GetComponent<TripTimerBehavior>().CurrentTimers());
         var currentCustomerIDs = tripManager.currentCustomerIDs();
-        var sortedTimersIDs = new System.Collections.Generic.List<(Timer timer, int customerId)>(currentCustomerIDs.Count);
+        var sortedTimersIDs = new List<(Timer timer, int customerId)>(currentCustomerIDs.Count);
         for (int i = 0; i < currentCustomerIDs.Count; i++)
         {
             sortedTimersIDs.Add((currentTimers[i], currentCustomerIDs[i]));

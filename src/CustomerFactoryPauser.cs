@@ -7,17 +7,17 @@ public class CustomerFactoryPauser : PausableBehavior
 {
     public override void Pause()
     {
-        foreach (var child in transform)
+        foreach (Transform child in transform)
         {
-            ((Transform)child).GetComponent<CustomerPauser>().Pause();
+            child.GetComponent<CustomerPauser>().Pause();
         }
     }
 
     public override void Unpause()
     {
-        foreach (var child in transform)
+        foreach (Transform child in transform)
         {
-            ((Transform)child).GetComponent<CustomerPauser>().Unpause();
+            child.GetComponent<CustomerPauser>().Unpause();
         }
     }
 }

@@ -48,7 +48,7 @@ public class FloatFadeUI : MonoBehaviour
             }
             else
             {
-                rectTrans.position += (Vector3)((toDest) * moveScalar / toDest.magnitude);
+                rectTrans.position += (Vector3)(toDest * moveScalar / toDest.magnitude);
             }
             float time = Time.time - startTime;
 

@@ -19,10 +19,10 @@ public class GenericIconController
     }
 
     /// <summary>
-    /// Each element of objs must be a MonoBehaviour, or the cast below throws. Icons are only ever
-    /// added, never destroyed, so the pools stay as large as the biggest list seen.
+    /// Icons are only ever added, never destroyed, so the pools stay as large as the biggest list
+    /// seen.
     /// </summary>
-    public void Update<T>(List<T> objs, PreUpdateItemDel preUpdateFunc, Transform parent, GameObject locationIconPrefab, GameObject arrowIconPrefab, Camera mapCamera, float arrowOrbitRadiusFactor)
+    public void Update<T>(List<T> objs, PreUpdateItemDel preUpdateFunc, Transform parent, GameObject locationIconPrefab, GameObject arrowIconPrefab, Camera mapCamera, float arrowOrbitRadiusFactor) where T : MonoBehaviour
     {
         // Grows both pools together so locationIcons[i] and arrowIcons[i] always exist for every
         // object index.
@@ -35,7 +35,7 @@ public class GenericIconController
         Vector3 halfCameraExtents = mapCamera.Bounds().extents;
         for (int i = 0; i < objs.Count; i++)
         {
-            var obj = (MonoBehaviour)(object)objs[i];
+            var obj = objs[i];
             Vector3 location = obj.transform.position;
             Transform locationIcon = locationIcons[i];
             Transform arrowIcon = arrowIcons[i];

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.AI;
 
 /// <summary>
 /// Keeps a fixed pool of pedestrians walking the active ring edges around the spawn circle,
@@ -209,12 +210,12 @@ public class PedestrianController : PausableBehavior
         Vector2 pos = chosenStartPos + direction;
         Vector3 pos3 = new Vector3(pos.x, 0, pos.y);
 
-        UnityEngine.AI.NavMeshHit nmHit;
+        NavMeshHit nmHit;
         float maxNavMeshDistance = 4f;
         int areaMask = 1;
         // Only area mask 1 within 4 m is searched; on failure the unsnapped point is still used
         // and the error is only logged.
-        if (UnityEngine.AI.NavMesh.SamplePosition(pos3, out nmHit, maxNavMeshDistance, areaMask))
+        if (NavMesh.SamplePosition(pos3, out nmHit, maxNavMeshDistance, areaMask))
         {
             pos3 = nmHit.position;
         }

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [System.Serializable]
@@ -66,8 +65,8 @@ public class PedestrianRingsBehavior : MonoBehaviour
         public List<EdgeData> Edges;
         public List<float> StartDistances;
         public float TotalEdgeLength;
-        public System.Collections.BitArray EdgeHits;
-        public System.Collections.BitArray NodeHits;
+        public BitArray EdgeHits;
+        public BitArray NodeHits;
 
         public ActiveEdges(List<EdgeData> edges, List<float> startDistances, float totalEdgeLength, BitArray edgeHits, BitArray nodeHits)
         {
@@ -189,9 +188,9 @@ public class PedestrianRingsBehavior : MonoBehaviour
         List<EdgeData> activeEdgeData = new List<EdgeData>();
         List<float> activeEdgeStartDistances = new List<float>();
         float totalActiveEdgeLength = 0.0f;
-        System.Collections.BitArray edgeHits = new BitArray(edgeIndiceList.Count);
+        BitArray edgeHits = new BitArray(edgeIndiceList.Count);
         // Sized to divisor.Count, one more than the node count, so every node index is in range.
-        System.Collections.BitArray nodeHits = new BitArray(nodeNeighborDivisor.Count);
+        BitArray nodeHits = new BitArray(nodeNeighborDivisor.Count);
 
         for (short i = 0; i < edgeIndiceList.Count; i++)
         {

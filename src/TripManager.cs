@@ -243,12 +243,12 @@ public class TripManager : MonoBehaviour
 
         if (this.TripStarted != null)
         {
-            TripManager.TripData td = this.trips[customerId];
+            TripData td = this.trips[customerId];
 
             Trip chosenTrip = this.tripDataToTrip(
                 td);
 
-            TripManager.TripEventArgs eargs = new TripManager.TripEventArgs
+            TripEventArgs eargs = new TripEventArgs
             {
                 Trip = chosenTrip,
                 Customer = customer,
@@ -278,7 +278,7 @@ public class TripManager : MonoBehaviour
 
         if (this.TripCompleted != null)
         {
-            TripManager.TripEventArgs eargs = new TripManager.TripEventArgs
+            TripEventArgs eargs = new TripEventArgs
             {
                 Trip = trip,
                 Customer = customer,
@@ -403,8 +403,8 @@ public class TripManager : MonoBehaviour
 
             if (this.TripStarted != null)
             {
-                TripManager.TripEventArgs eargs =
-                    new TripManager.TripEventArgs
+                TripEventArgs eargs =
+                    new TripEventArgs
                     {
                         Trip = trip,
                         Customer = customer,
