@@ -62,9 +62,7 @@ public class AttackHeliRBBehavior : MonoBehaviour
             float dist = offset.magnitude;
             // Divides by zero if both bodies share a position.
             Vector3 dir = offset / dist;
-            Quaternion oldRotation = attackHeliRB.rotation;
             attackHeliRB.rotation = Quaternion.LookRotation(dir);
-            Quaternion deltaRotation = oldRotation * Quaternion.Inverse(attackHeliRB.rotation);
             // Speed is kept but redirected at the player, so the craft turns without drifting
             // sideways.
             attackHeliRB.velocity = dir * attackHeliRB.velocity.magnitude;

@@ -20,8 +20,6 @@ public class BoostGaugeUI : MonoBehaviour
     private void Update()
     {
         float height = playerBoost.Percent() * maxHeight;
-        Vector2 newHeight = maskRectTrans.sizeDelta;
-        newHeight.y = height;
         // Height scales with the boost percent, so 0.5 on a 200 height gives 100.
         maskRectTrans.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, height);
     }

@@ -37,8 +37,7 @@ public class DestructiblesPauser : PausableBehavior
         Rigidbody[] rbs = rigidbodies();
         for (int i = 0; i < rbs.Length; i++)
         {
-            RigidbodyPauser pauser = rbPausers[i];
-            pauser.Unpause(rbs[i]);
+            rbPausers[i].Unpause(rbs[i]);
         }
 
         foreach (DestructibleBehavior behavior in behaviors())

@@ -32,7 +32,6 @@ public class GenericIconController
             arrowIcons.Add(UnityEngine.Object.Instantiate(arrowIconPrefab, parent).transform);
         }
         Vector3 cameraPos = mapCamera.transform.position;
-        Vector3 halfCameraExtents = mapCamera.Bounds().extents;
         for (int i = 0; i < objs.Count; i++)
         {
             var obj = objs[i];

@@ -32,7 +32,6 @@ public class MinimapBehaviour : MonoBehaviour
         float widthNormalized = fullWidth / mapSize.x;
         float heightNormalized = fullHeight / mapSize.y;
         RectTransform rt = GetComponent<RectTransform>();
-        Vector2 rtPos = rt.position;
         float rtWidth = rt.sizeDelta.x;
         float rtHeight = rt.sizeDelta.y;
         bounds.localPosition = new Vector3(xPosNormalized * rtWidth, yPosNormalized * rtHeight, bounds.position.z);

@@ -124,8 +124,7 @@ public class PlayerControls : MonoBehaviour
 
     private HeliInput getRawInput()
     {
-        HeliInput ret;
-        ret = new HeliInput();
+        HeliInput ret = new HeliInput();
 
         Vector2 inputDelta = input.Player.Move.ReadValue<Vector2>();
         ret.Forward = inputDelta.y;

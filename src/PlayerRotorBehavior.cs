@@ -185,8 +185,6 @@ public class PlayerRotorBehavior : MonoBehaviour
 
     private void updatePos()
     {
-        Quaternion fromTo = Quaternion.FromToRotation(rotorRB.transform.right, Vector3.right);
-
         // Apply a constraint to try to keep the ball always on orbit around the body
         float mag = rotorRB.angularVelocity.magnitude;
         rotorRB.angularVelocity = player.transform.up * mag;

@@ -59,9 +59,7 @@ public class ScoreController : MonoBehaviour
 
     public TripPay CalcTripPay(Trip t, float timeEnd)
     {
-        var res = calcTripScore(t.FromLoc, t.ToLoc, t.TimeStarted, timeEnd);
-        int fare = res.Fare;
-        int tip = res.Tip;
+        var (fare, tip) = calcTripScore(t.FromLoc, t.ToLoc, t.TimeStarted, timeEnd);
         return new TripPay(new Money(fare), new Money(tip));
     }
 
@@ -87,9 +85,7 @@ public class ScoreController : MonoBehaviour
 
     void onTripSuccess(Trip trip, float timeEnd)
     {
-        var res = calcTripScore(trip.FromLoc, trip.ToLoc, trip.TimeStarted, timeEnd);
-        int fare = res.Fare;
-        int tip = res.Tip;
+        var (fare, tip) = calcTripScore(trip.FromLoc, trip.ToLoc, trip.TimeStarted, timeEnd);
         int add = fare + tip;
 
         // ScoreIncreased fires even for zero pay, while ScoreChanged fires only when the total

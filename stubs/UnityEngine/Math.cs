@@ -159,19 +159,6 @@ namespace UnityEngine
             return m < 1e-10f ? identity : new Quaternion(x / m, y / m, z / m, w / m);
         }
 
-        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-        {
-            Vector3 a = from.normalized, b = to.normalized;
-            float dot = Mathf.Clamp(Vector3.Dot(a, b), -1, 1);
-            Vector3 axis = Vector3.Cross(a, b);
-            if (axis.sqrMagnitude < 1e-10f)
-            {
-                if (dot > 0) return identity;
-                axis = Vector3.Cross(Math.Abs(a.x) < 0.9f ? Vector3.right : Vector3.up, a);
-            }
-            return Axis(axis.normalized, (float)Math.Acos(dot) * Mathf.Rad2Deg);
-        }
-
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
