@@ -29,7 +29,7 @@ public class AttackHeliRBBehavior : MonoBehaviour
         this.explodingStartTime = float.NaN;
         gameObject.SetActive(true);
         attackHeliRB.gameObject.SetActive(true);
-        attackHeliRB.transform.localRotation = Quaternion.Euler(Vector3.zero);
+        attackHeliRB.transform.localRotation = Quaternion.identity;
         transform.position = transform.parent.position;
         // Stays disabled until re-enabled elsewhere, so FixedUpdate does not chase straight after
         // Init.

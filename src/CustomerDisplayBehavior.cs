@@ -44,7 +44,7 @@ public class CustomerDisplayBehavior : PausableBehavior
         Destroy(customerObj.GetComponent<Rigidbody>());
         Destroy(customerObj.GetComponent<CustomerActorBehavior>());
         customerObj.transform.localPosition = Vector3.zero;
-        customerObj.transform.localRotation = Quaternion.Euler(Vector3.zero);
+        customerObj.transform.localRotation = Quaternion.identity;
         // Moving to the Customer Display layer lets the display camera render only this copy.
         LayerUtility.SetLayerRecursively(customerObj.gameObject, LayerMask.NameToLayer("Customer Display"));
         // The texture is created once, whichever runs first, and reused for every trip.

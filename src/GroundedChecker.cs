@@ -19,8 +19,8 @@ public class GroundedChecker : MonoBehaviour
         // ground.
         var start = this.coll.bounds.center + new Vector3(0.0f, 0.01f - this.coll.bounds.extents.y, 0.0f);
         Debug.DrawRay(start, dir * extra, Color.green);
-        // The mask skips layer 2, and trigger colliders are ignored.
-        if (Physics.Raycast(start, dir, extra, ~(1 << 2), QueryTriggerInteraction.Ignore))
+        // The mask skips the Ignore Raycast layer, and trigger colliders are ignored.
+        if (Physics.Raycast(start, dir, extra, ~Physics.IgnoreRaycastLayer, QueryTriggerInteraction.Ignore))
         {
             isGrounded = true;
         }

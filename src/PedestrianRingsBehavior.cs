@@ -144,7 +144,7 @@ public class PedestrianRingsBehavior : MonoBehaviour
                     // ends.
                     nodeNeighborIndicesTemp[neighborNodeIndex].Add(currentNodeID);
 
-                    PedestrianRingNodeBehavior newEdge = GameObject.Instantiate(ringNodePrefab, Vector3.zero, Quaternion.Euler(Vector3.zero), transform);
+                    PedestrianRingNodeBehavior newEdge = GameObject.Instantiate(ringNodePrefab, Vector3.zero, Quaternion.identity, transform);
                     nodes.Add(newEdge);
 
                     edgeIndiceList.Add(new EdgeIndices(currentNodeID, neighborNodeIndex));

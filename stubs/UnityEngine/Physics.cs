@@ -121,6 +121,7 @@ namespace UnityEngine
     public static class Physics
     {
         public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        public const int IgnoreRaycastLayer = 1 << 2;
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         internal static void Reset() => touching = new HashSet<(Collider, Collider)>();
